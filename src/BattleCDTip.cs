@@ -25,11 +25,11 @@ public class BattleCDTip : SceneCtrl
 
     private void OnEnable()
     {
-        // Only the day of the month is compared, so the allowance resets whenever that number
-        // differs from the stored one.
-        if (PlayerPrefs.GetInt("AdvDay",0) != System.DateTime.Now.Day)
+        // The allowance resets whenever the date differs from the stored one.
+        int today = int.Parse(System.DateTime.Now.ToString("yyyyMMdd"));
+        if (PlayerPrefs.GetInt("AdvDay",0) != today)
         {
-            PlayerPrefs.SetInt("AdvDay", System.DateTime.Now.Day);
+            PlayerPrefs.SetInt("AdvDay", today);
             AdvChance =3;
         }
 

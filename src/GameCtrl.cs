@@ -994,9 +994,8 @@ public class GameCtrl : SceneCtrl
     {
         System.DateTime t = System.DateTime.Now;
         // The reminder shows while today's medals are under 3 or any championship challenge is off
-        // cooldown. The key joins year, month and day without padding, so different dates can
-        // produce the same key, for example 2024-1-11 and 2024-11-1.
-        if (PlayerPrefs.GetInt("Medal" + t.Year + t.Month + t.Day, 0) < 3 || ChampionshipCtrl.Challenge1CD == 0 || ChampionshipCtrl.Challenge2CD == 0 || ChampionshipCtrl.Challenge3CD == 0 || ChampionshipCtrl.Challenge4CD == 0)
+        // cooldown.
+        if (PlayerPrefs.GetInt(DailyChallengeCtrl.MedalKey(t.Year, t.Month, t.Day), 0) < 3 || ChampionshipCtrl.Challenge1CD == 0 || ChampionshipCtrl.Challenge2CD == 0 || ChampionshipCtrl.Challenge3CD == 0 || ChampionshipCtrl.Challenge4CD == 0)
             RedTip.SetActive(true);
         else
             RedTip.SetActive(false);

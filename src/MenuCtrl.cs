@@ -19,7 +19,7 @@ public class MenuCtrl : SceneCtrl {
 			BtnNewLiveImg.overrideSprite = null;
 		}
 		DateTime nowtime = DateTime.Now;
-		if (PlayerPrefs.GetInt("Medal"+nowtime.Year+nowtime.Month+nowtime.Day, 0) < 3) {
+		if (PlayerPrefs.GetInt(DailyChallengeCtrl.MedalKey(nowtime.Year, nowtime.Month, nowtime.Day), 0) < 3) {
 			DailyTip.SetActive (true);
 		} else {
 			DailyTip.SetActive (false);

@@ -76,11 +76,11 @@ public class ShopCtrl : SceneCtrl
     }
     private void OnEnable()
     {
-        // Only the day of the month is stored, so the counts reset whenever that number changes; a
-        // gap of exactly one month lands on the same day and does not reset.
-        if (PlayerPrefs.GetInt("ShopDay", 0) != DateTime.Now.Day)
+        // The date is stored, so the counts reset whenever it changes.
+        int today = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
+        if (PlayerPrefs.GetInt("ShopDay", 0) != today)
         {
-            PlayerPrefs.SetInt("ShopDay", DateTime.Now.Day);
+            PlayerPrefs.SetInt("ShopDay", today);
             // Assigning through the setters also refreshes the texts, which is why the else branch
             // has to fill them by hand.
             Shop1Chance = 5;
@@ -155,9 +155,8 @@ public class ShopCtrl : SceneCtrl
             SceneManager.instance.OpenScene(SceneManager.SceneName.GoldTip);
             return;
         }
-        // Shop2Chance is not lowered here, so this limit never falls below its daily value through
-        // this method; Buy3 and Buy4 do the same.
         ChampionshipCtrl.Gold -= 50;
+        Shop2Chance--;
         ChampionshipCtrl.PropNum++;
         SceneManager.instance.OpenScene(SceneManager.SceneName.Tip);
         TipCtrl.instance.Set("恭喜获得魔法棒x1");
@@ -173,6 +172,7 @@ public class ShopCtrl : SceneCtrl
         // 225 coins for 5 wands, 45 each; Buy4 is 450 for 10, also 45 each, against 50 for a
         // single.
         ChampionshipCtrl.Gold -= 225;
+        Shop3Chance--;
         ChampionshipCtrl.PropNum += 5;
         SceneManager.instance.OpenScene(SceneManager.SceneName.Tip);
         TipCtrl.instance.Set("恭喜获得魔法棒x5");
@@ -186,6 +186,7 @@ public class ShopCtrl : SceneCtrl
             return;
         }
         ChampionshipCtrl.Gold -= 450;
+        Shop4Chance--;
         ChampionshipCtrl.PropNum += 10;
 
         SceneManager.instance.OpenScene(SceneManager.SceneName.Tip);
