@@ -30,7 +30,7 @@ public abstract class GameTest : IDisposable
     protected static string Run(string command) => Launcher.Run(command);
     protected static GameCtrl Game => GameCtrl.instance;
     protected static Stack Pile(string id) => Game.BaseStack.Concat(Game.RecoveryStack).Concat(new[] { Game.RefreshStack, Game.RefreshStack2 }).First(s => s.StrID == id);
-    protected static string Cards(string id) => string.Join(" ", Pile(id).CardsList.Select(Launcher.Label));
+    protected static string Show(string id) => string.Join(" ", Pile(id).CardsList.Select(Launcher.Label));
     protected static int OnFoundations => Game.RecoveryStack.Sum(s => s.CardsList.Count);
     protected static bool Open(SceneManager.SceneName s) => SceneManager.SceneList.Contains(s);
 
