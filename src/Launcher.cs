@@ -88,6 +88,16 @@ public static class Launcher
         game.ShowObj[0].SetActive(false);
         game.BtnFinish.SetActive(false);
         game.ForbidenClick.SetActive(false);
+        World.Blockers.Add(game.ForbidenClick);
+        // Buttons are named after the method they call: a hidden or disabled one takes no tap.
+        game.Btn_RecoveryCards.name = "RecoveryAllCards";
+        game.BtnFinish.name = "Finish";
+        ((MenuCtrl)sm.Scenes[(int)SceneManager.SceneName.Menu]).BtnNewLiveGame.name = "NewLiveGame";
+        ((DailyChallengeCtrl)sm.Scenes[(int)SceneManager.SceneName.DailyChallenge]).BtnNextMonth.name = "NextMonth";
+        SuccessCtrl success = (SuccessCtrl)sm.Scenes[(int)SceneManager.SceneName.Success];
+        success.Btns[0].name = "Close";
+        success.Btns[1].name = "DoubleGold";
+        game.FinishTimeText.transform.SetParent(game.FinishTimeObj.transform, false);
 
         World.Load();
         World.Wait(2);
@@ -286,7 +296,11 @@ public static class Launcher
         if (type == typeof(Sprite))
             return Resources.Load<Sprite>(owner.GetType().Name + "/" + name);
         if (type == typeof(PlayerData))
-            return NewPlayerData(ChampionshipCtrl.PlayerData.Challenge1CD, owner.transform);
+        {
+            PlayerData pd = NewPlayerData(ChampionshipCtrl.PlayerData.Challenge1CD, owner.transform);
+            pd.name = name;
+            return pd;
+        }
         if (type == typeof(Text))
             return NewText(name, owner.transform);
         GameObject go = Obj(name, owner.transform);
@@ -347,6 +361,9 @@ public static class Launcher
         GameObject target = World.Objects.FirstOrDefault(g => g.name == name && g.GetComponents<Component>().Any(c => c.GetType().GetMethods().Any(m => m.Name == method && m.GetParameters().Length == args.Length)));
         if (target == null)
             throw new MissingMethodException(name, method);
+        Transform button = Descendants(target.transform).FirstOrDefault(t => t.name == method);
+        if (button != null && (!button.gameObject.activeInHierarchy || button.GetComponent<Button>() != null && !button.GetComponent<Button>().enabled))
+            return "blocked";
         return World.Tap(target, method, args) ? "ok" : "blocked";
     }
 

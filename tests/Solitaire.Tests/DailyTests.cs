@@ -24,7 +24,7 @@ public class DailyTests : GameTest
         Assert.Equal(Today.ToString("yyyy-MM"), Calendar.MonthText.text);
         Assert.Equal("1:2", Calendar.DayText[0].text);
         Assert.Equal("4", Calendar.TotalText.text);
-        Run("press DailyChallenge NextMonth");
+        Assert.Equal("blocked\n", Run("press DailyChallenge NextMonth"));
         Assert.Equal(Today.ToString("yyyy-MM"), Calendar.MonthText.text);
         if (Today.Day < DateTime.DaysInMonth(Today.Year, Today.Month))
         {

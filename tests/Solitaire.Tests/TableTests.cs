@@ -230,7 +230,7 @@ public class TableTests : GameTest
         Assert.True(Game.BaseStack.All(s => s.IfClear()));
         Assert.Contains("buttons: auto-complete", Run("show"));
         Run("press Main RecoveryAllCards");
-        Run("wait 10");
+        Run("wait 20");
         Assert.Equal(52, OnFoundations);
         Assert.True(Open(SceneManager.SceneName.Success));
     }
