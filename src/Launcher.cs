@@ -325,7 +325,8 @@ public static class Launcher
             switch (p[0])
             {
                 case "show":
-                    return Show();
+                    result = Show();
+                    break;
                 case "wait":
                     World.Wait(float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture));
                     return "";
@@ -344,7 +345,7 @@ public static class Launcher
             return "error: " + e.Message + "\n";
         }
         World.Wait(1);
-        return result + "\n";
+        return result.EndsWith("\n") ? result : result + "\n";
     }
 
     static object Value(string s)
