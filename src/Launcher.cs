@@ -34,7 +34,7 @@ public static class Launcher
     // Array lengths that the code indexes.
     static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
     {
-        { "GameCtrl.HideObj", 1 }, { "GameCtrl.MoveTran", 5 }, { "GameCtrl.PropBtnNum", 2 }, { "GameCtrl.TypeSp", 3 },
+{ "GameCtrl.MoveTran", 5 }, { "GameCtrl.PropBtnNum", 2 }, { "GameCtrl.TypeSp", 3 },
         { "BattleCtrl.ReadTimeSp", 4 }, { "RecordCtrl.RecordText", 7 }, { "RecordCtrl.DateText", 7 },
         { "SelectChallengeCtrl.BtnSp", 2 }, { "SelectChallengeCtrl.BtnText", 3 }, { "SelectChallengeCtrl.BtnImg", 3 },
         { "ShopCtrl.ShowChanceText", 4 }, { "StatisticsCtrl.ShowText", 6 }, { "SuccessCtrl.ShowText", 5 }, { "SuccessCtrl.Btns", 2 },
@@ -98,6 +98,11 @@ public static class Launcher
         success.Btns[0].name = "Close";
         success.Btns[1].name = "DoubleGold";
         game.FinishTimeText.transform.SetParent(game.FinishTimeObj.transform, false);
+        // The game type's label slides in with its tip, which a battle hides.
+        foreach (Component part in new Component[] { game.TypeText, game.TypeImg, game.DateText })
+            part.transform.SetParent(game.TypeTran, false);
+        game.TypeTran.SetParent(game.TypeTip, false);
+        game.HideObj[0] = game.TypeTip.gameObject;
 
         World.Load();
         World.Wait(2);
@@ -201,6 +206,7 @@ public static class Launcher
         foreach (ChampionshipCtrl.PlayerData pd in new[] { ChampionshipCtrl.PlayerData.Score, ChampionshipCtrl.PlayerData.Op1Score, ChampionshipCtrl.PlayerData.Op2Score, ChampionshipCtrl.PlayerData.Op3Score })
             NewPlayerData(pd, board.transform);
         game.ShowObj = new[] { board };
+        game.HideObj = new GameObject[1];
         game.ShowTipNum = NewText("ShowTipNum", main.transform);
         game.ShowTipNum.gameObject.AddComponent<CanvasGroup>();
 
