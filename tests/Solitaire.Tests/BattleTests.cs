@@ -126,17 +126,23 @@ public class BattleTests : GameTest
         Assert.Equal(337, Game.MoveTran[0].localPosition.y, 3);
         Assert.Equal(24, Pile("B").CardsList.Count);
 
-        Run("press Main OpenMenu");
-        Run("press Menu EnterChampionship");
-        Run("press Championship Battle 1");
-        World.Wait(9);
-        ChampionshipCtrl.Op1Score = 10;
-        Game.FinishReadFinishTime();
-        World.Wait(1);
-        Assert.Equal(30, ChampionshipCtrl.BattleScore);
-        Assert.Contains("ShowText=失败", Run("show"));
+        foreach (int battle in new[] { 1, 3 })
+        {
+            Run("press Main OpenMenu");
+            Run("press Menu EnterChampionship");
+            Run("press Championship Battle " + battle);
+            World.Wait(9);
+            ChampionshipCtrl.Op1Score = battle == 1 ? 0 : 10;
+            Game.FinishReadFinishTime();
+            World.Wait(1);
+            Run("press BattleFinish Sure");
+            Run("press Championship Close");
+            World.Wait(2);
+        }
+        Assert.Equal(40, ChampionshipCtrl.BattleScore);     // +10 in a two-player battle
         Assert.Equal(0, ChampionshipCtrl.WinCount);
-        Assert.InRange(ChampionshipCtrl.Challenge1CD, 1795, 1800);
+        Assert.Equal(0, ChampionshipCtrl.Challenge1CD);
+        Assert.InRange(ChampionshipCtrl.Challenge3CD, 1795, 1800);
     }
 
     [Fact]
