@@ -70,7 +70,7 @@ public class SuccessCtrl : SceneCtrl
             TJGA.Event("finish_Daily_challenge"+DailyChallengeCtrl.ChallengeID);
             // The medal count is read from the day's key plus one, not incremented in storage, so
             // a replay of the same day gives the same value.
-            DailyChallengeCtrl.MedalCount=PlayerPrefs.GetInt(DailyChallengeCtrl.MedalKey(DailyChallengeCtrl.ChallengeYear, DailyChallengeCtrl.ChallengeMonth, DailyChallengeCtrl.ChallengeDay),0) + 1;
+            DailyChallengeCtrl.MedalCount=DailyChallengeCtrl.MedalCount + 1;
             // The total goes up only on the win that brings the day's count to 3.
             if (DailyChallengeCtrl.MedalCount == 3)
             {

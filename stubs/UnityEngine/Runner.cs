@@ -191,7 +191,7 @@ namespace UnityEngine
             {
                 invokes.Remove(inv);
                 if (inv.rate >= 0) invokes.Add((inv.owner, inv.method, inv.at + inv.rate, inv.rate));
-                inv.owner.GetType().GetMethod(inv.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(inv.owner, null);
+                Send(inv.owner, inv.method);
             }
             foreach (var co in coroutines.ToList())
                 if (!co.done && co.resumeAt <= Time.time + 1e-4f && (co.waitFor == null || co.waitFor.done)) Step(co);
