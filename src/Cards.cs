@@ -149,6 +149,12 @@ public class Cards : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             TurnTo(SideType.obverse, _turn);
         _stack.AddCards(this);
         MoveCount++;
+        // Only drawing and taking the waste back leave the hint's stock and waste marks standing.
+        if (_stack.Type != StackType.Cache && !(IsDrawPile(_stack) && IsDrawPile(LastStack)))
+        {
+            Bo_Tip = false;
+            Stack.ClearTipSign();
+        }
 
         if (_stack.Type == StackType.Cache || GameCtrl.bo_Dealing)
             return;
@@ -162,6 +168,11 @@ public class Cards : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                     GameCtrl.Score += 5;
             }
         }
+    }
+
+    static bool IsDrawPile(Stack _stack)
+    {
+        return _stack.Type == StackType.Refresh || _stack.Type == StackType.Refresh2;
     }
 
     void TurnTo(SideType _side, bool _anim)
@@ -254,6 +265,7 @@ public class Cards : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         }
         AudioManager.Play(4);
         MoveStackTo(to);
-        GameCtrl.instance.CheckRecoveryBtn();
+        if (!SceneManager.instance.ForbidClickObj.activeSelf) // 胜利动画中不再显示
+            GameCtrl.instance.CheckRecoveryBtn();
     }
 }

@@ -203,6 +203,47 @@ public class TableTests : GameTest
         Assert.True(Open(SceneManager.SceneName.Menu));
     }
 
+    // Follows the hints, drawing or dragging as they say, until the game is won or GameOverTip
+    // opens; returns the number of hints followed.
+    static int FollowHints()
+    {
+        int followed = 0;
+        for (; OnFoundations < 52 && followed < 300; followed++)
+        {
+            Run("press Main ShowTip");
+            if (Open(SceneManager.SceneName.GameOverTip))
+                break;
+            string[] hint = Run("show").Split('\n').First(l => l.StartsWith("hint: ")).Substring(6).Split(" -> ");
+            if (hint[0] == "stock")
+                Run("press B RefreshCards");
+            else
+            {
+                string from = "0123456789ABC".Select(c => c.ToString()).First(p => Show(p).Split(' ').Contains(hint[0]));
+                Assert.Equal("moved\n", Run($"drag {from} {System.Array.IndexOf(Show(from).Split(' '), hint[0])} {hint[1]}"));
+            }
+        }
+        return followed;
+    }
+
+    [Fact]
+    public void FollowingTheHintsWinsTheFirstDeckAndTheWinHidesAutoComplete()
+    {
+        Deal0();
+        FollowHints();   // marks from an earlier position used to end it in GameOverTip
+        Assert.Equal(52, OnFoundations);
+        Assert.False(Game.Btn_RecoveryCards.activeSelf);   // the last card went home by a drag
+    }
+
+    [Fact]
+    public void HintsDrawThroughADeadStockThenSayGameOver()
+    {
+        // Tableau tops KH-7H over the aces and black 6-Q; nothing in the stock fits anywhere.
+        Start();
+        Deal("K2Q1Q3J1J3T1T3Q29193818371J273616311T212131492213182417251K1223242526223334353K32434445464748494T4J4Q4K4");
+        Assert.Equal(24, FollowHints());
+        Assert.True(Open(SceneManager.SceneName.GameOverTip));
+    }
+
     [Fact]
     public void MagicWandSendsTheNeededCardHomeOrOpensTheShop()
     {
