@@ -82,7 +82,8 @@ public class BattleData : MonoBehaviour
                 else if (i == 2) ChampionshipCtrl.Op2Score += 10;
                 else ChampionshipCtrl.Op3Score += 10;
             }
-            if (elapsed >= finishAt[i])
+            // A whole deck home (52 x 10) ends an opponent's game as its time does.
+            if (elapsed >= finishAt[i] || (i == 1 ? ChampionshipCtrl.Op1Score : i == 2 ? ChampionshipCtrl.Op2Score : ChampionshipCtrl.Op3Score) >= 520)
                 Finish(i);
         }
     }

@@ -104,7 +104,8 @@ public class ChampionshipCtrl : SceneCtrl
 
     public static void ReduceScore(Cards _card)
     {
-        Score -= _card.Score;
+        if (GameCtrl.bo_start)
+            Score -= _card.Score;
     }
 
     public ParticleSystem MedalEffect;

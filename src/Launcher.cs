@@ -205,6 +205,7 @@ public static class Launcher
         GameObject board = Obj("BattleBoard", main.transform);
         foreach (ChampionshipCtrl.PlayerData pd in new[] { ChampionshipCtrl.PlayerData.Score, ChampionshipCtrl.PlayerData.Op1Score, ChampionshipCtrl.PlayerData.Op2Score, ChampionshipCtrl.PlayerData.Op3Score })
             NewPlayerData(pd, board.transform);
+        Obj("Home", board.transform);   // the battle's way out
         game.ShowObj = new[] { board };
         game.HideObj = new GameObject[1];
         game.ShowTipNum = NewText("ShowTipNum", main.transform);
@@ -251,6 +252,10 @@ public static class Launcher
         Transform finish = sm.Scenes[(int)SceneManager.SceneName.BattleFinish].transform;
         for (int i = 0; i < 4; i++)
             NewPlayerData(ChampionshipCtrl.PlayerData.Score + 3 * i, finish);
+        // The reward is part of the medal, which a loss hides.
+        BattleFinishCtrl result = finish.GetComponent<BattleFinishCtrl>();
+        result.MedalObj = Obj("MedalObj", finish);
+        result.AddScoreText = NewText("AddScoreText", result.MedalObj.transform);
 
         // The battle intro: two players on one board, four on the other.
         BattleCtrl battle = (BattleCtrl)sm.Scenes[(int)SceneManager.SceneName.Battle];

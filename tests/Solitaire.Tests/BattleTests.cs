@@ -103,6 +103,23 @@ public class BattleTests : GameTest
         Assert.Equal(1, BattleData.FinishCount);
         Assert.False(GameCtrl.bo_start);
         Assert.Equal(520, ChampionshipCtrl.Score);
+
+        Game.FinishReadFinishTime();
+        World.Wait(1);
+        Run("press BattleFinish Sure");
+        Run("press Championship Battle 3");
+        World.Wait(9);
+        Assert.Equal(0, ChampionshipCtrl.Score);   // the won deal's foundations are gathered, not scored
+    }
+
+    [Fact]
+    public void AnOpponentWithTheWholeDeckHomeFinishes()
+    {
+        StartBattle(1);
+        ChampionshipCtrl.Op1Score = 510;
+        World.Wait(20);
+        Assert.Equal(520, ChampionshipCtrl.Op1Score);
+        Assert.Equal(1, BattleData.FinishCount);
     }
 
     [Fact]
@@ -135,6 +152,7 @@ public class BattleTests : GameTest
             ChampionshipCtrl.Op1Score = battle == 1 ? 0 : 10;
             Game.FinishReadFinishTime();
             World.Wait(1);
+            Assert.Equal(battle == 1, Run("show").Contains("AddScoreText=+10"));   // a loss shows no reward
             Run("press BattleFinish Sure");
             Run("press Championship Close");
             World.Wait(2);
@@ -161,6 +179,8 @@ public class BattleTests : GameTest
         Assert.InRange(ChampionshipCtrl.Challenge3CD, 1795, 1800);
         int cd = ChampionshipCtrl.Challenge3CD;
         Assert.Contains(string.Format("Challenge3CD={0:00}:{1:00}", cd / 60, cd % 60), Run("show"));
+        Run("press Championship Close");
+        Assert.Equal("blocked\n", Run("press Main Home"));   // Home is only the battle's way out
     }
 
     [Fact]
