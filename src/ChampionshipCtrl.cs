@@ -45,7 +45,6 @@ public class ChampionshipCtrl : SceneCtrl
     public static string Name
     {
         get { return PlayerPrefs.GetString("Name", "玩家"); }
-        set { PlayerPrefs.SetString("Name", value); Changed(PlayerData.Name); }
     }
 
     public static int HeadID

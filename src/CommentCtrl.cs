@@ -10,6 +10,5 @@ public static class CommentCtrl
     public static bool AlreadyComment
     {
         get { return PlayerPrefs.GetInt("AlreadyComment", 0) == 1; }
-        set { PlayerPrefs.SetInt("AlreadyComment", value ? 1 : 0); }
     }
 }

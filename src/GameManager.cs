@@ -14,7 +14,7 @@ public class GameManager : MonoBehaviour
     void Awake()
     {
         instance = this;
-        TJSDK sdk = TJSDK.Instance;
+        _ = TJSDK.Instance;
         ThemeCtrl.CheckTheme += CheckBG;
     }
 

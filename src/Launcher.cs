@@ -27,6 +27,7 @@ public static class Launcher
             Console.WriteLine("> " + line.Trim());
             Console.Write(Run(line));
         }
+        World.Reset();   // the engine destroys every object when the application quits
     }
 
     //---------------- The scene ----------------
@@ -34,7 +35,7 @@ public static class Launcher
     // Array lengths that the code indexes.
     static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
     {
-{ "GameCtrl.MoveTran", 5 }, { "GameCtrl.PropBtnNum", 2 }, { "GameCtrl.TypeSp", 3 },
+        { "GameCtrl.MoveTran", 5 }, { "GameCtrl.PropBtnNum", 2 }, { "GameCtrl.TypeSp", 3 },
         { "BattleCtrl.ReadTimeSp", 4 }, { "RecordCtrl.RecordText", 7 }, { "RecordCtrl.DateText", 7 },
         { "SelectChallengeCtrl.BtnSp", 2 }, { "SelectChallengeCtrl.BtnText", 3 }, { "SelectChallengeCtrl.BtnImg", 3 },
         { "ShopCtrl.ShowChanceText", 4 }, { "StatisticsCtrl.ShowText", 6 }, { "SuccessCtrl.ShowText", 5 }, { "SuccessCtrl.Btns", 2 },
@@ -351,7 +352,7 @@ public static class Launcher
                     return "unknown command: " + p[0] + "\n";
             }
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is MissingMethodException || e is KeyNotFoundException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is MissingMethodException || e is KeyNotFoundException || e is OverflowException || e is InvalidCastException)
         {
             return "error: " + e.Message + "\n";
         }
@@ -401,7 +402,7 @@ public static class Launcher
         World.PointerMove(to.Type == Stack.StackType.Base ? to.AddCardPos : to.transform.position);
         World.Frame();
         World.PointerUp(card.gameObject);
-        return card.CurrentStack == to ? "moved" : "returned";
+        return card.CurrentStack == to && to != from ? "moved" : "returned";
     }
 
     public static string Label(Cards c)
@@ -434,8 +435,12 @@ public static class Launcher
         if (SceneManager.SceneList.Count > 0)
             sb.AppendLine(SceneManager.CurrentScene + ": " + Texts(SceneManager.instance.Scenes[(int)SceneManager.CurrentScene].gameObject));
         sb.AppendLine("table: " + Texts(g.gameObject));
-        foreach (Stack s in g.BaseStack.Concat(g.RecoveryStack).Concat(new[] { g.RefreshStack, g.RefreshStack2 }))
+        Stack[] piles = g.BaseStack.Concat(g.RecoveryStack).Concat(new[] { g.RefreshStack, g.RefreshStack2 }).ToArray();
+        foreach (Stack s in piles)
             sb.AppendLine(s.StrID + ": " + string.Join(" ", s.CardsList.Select(Label)));
+        Cards[] cards = piles.SelectMany(s => s.CardsList).ToArray();
+        Cards up = cards.FirstOrDefault(c => c.Side == Cards.SideType.obverse), down = cards.FirstOrDefault(c => c.Side == Cards.SideType.reverse);
+        sb.AppendLine("theme: background=" + GameManager.instance.BG.sprite.name + "  face=" + (up == null ? "-" : up.CardImg.sprite.name) + "  back=" + (down == null ? "-" : down.CardImg.sprite.name));
         if (World.Objects.Any(o => o.GetComponent<CardsTip>() != null))
         {
             IList tips = (IList)typeof(GameCtrl).GetField("TipList1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(g);

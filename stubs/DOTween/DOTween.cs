@@ -85,14 +85,13 @@ namespace DG.Tweening
 
         public static bool IsTweening(object target) => tweens.Any(t => t.target == target && !t.killed);
 
-        public static int Kill(object target, bool complete = false)
+        public static int Kill(object target)
         {
             var hit = tweens.Where(t => t.target == target && !t.killed).ToList();
             foreach (var t in hit)
             {
                 t.killed = true;
                 tweens.Remove(t);
-                if (complete) { t.Apply(1); t.onComplete?.Invoke(); }
             }
             return hit.Count;
         }
@@ -140,6 +139,6 @@ namespace DG.Tweening
         public static Tweener DOFade(this Graphic g, float to, float d)
             => DOTween.Add(g, d, () => g.color.a, a => g.color = new Color(g.color.r, g.color.g, g.color.b, a), to);
 
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
     }
 }

@@ -186,7 +186,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) => World.StopCoroutines(c => c.owner == this && c.name == methodName);
-        public void StopAllCoroutines() => World.StopCoroutines(c => c.owner == this);
         public void Invoke(string methodName, float time) => World.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => World.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke(string methodName) => World.CancelInvoke(this, methodName);

@@ -24,7 +24,6 @@ namespace UnityEngine
         /// <summary>Objects that block input to the siblings below them while active.</summary>
         public static readonly List<GameObject> Blockers = new List<GameObject>();
         public static bool QuitRequested;
-        public static event Action BeforeFrame;
 
         /// <summary>Ends the current world: every live object is destroyed, time and input restart.</summary>
         public static void Reset()
@@ -175,7 +174,6 @@ namespace UnityEngine
         /// <summary>One frame: Start, Update, due invokes, coroutines, tweens.</summary>
         public static void Frame()
         {
-            BeforeFrame?.Invoke();
             Time.time += FrameTime;
             while (pendingStart.Count > 0)
             {

@@ -70,7 +70,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random();
-        public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
@@ -117,7 +116,7 @@ namespace UnityEngine
                         var p = line.Split(' ', 3);
                         if (p.Length < 3) continue;
                         var v = Uri.UnescapeDataString(p[2]);
-                        data[Uri.UnescapeDataString(p[1])] = p[0] == "i" ? int.Parse(v) : p[0] == "f" ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : (object)v;
+                        data[Uri.UnescapeDataString(p[1])] = p[0] == "i" ? int.Parse(v) : (object)v;
                     }
                 return data;
             }
@@ -126,16 +125,14 @@ namespace UnityEngine
         static T Get<T>(string key, T fallback) => Data.TryGetValue(key, out var v) && v is T t ? t : fallback;
         static void Set(string key, object value) { Data[key] = value; Save(); }
         public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value);
         public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteKey(string key) { Data.Remove(key); Save(); }
 
         public static void Save() => File.WriteAllLines(Path, Data.Select(p =>
-            (p.Value is int ? "i" : p.Value is float ? "f" : "s") + " " + Uri.EscapeDataString(p.Key) + " " +
+            (p.Value is int ? "i" : "s") + " " + Uri.EscapeDataString(p.Key) + " " +
             Uri.EscapeDataString(Convert.ToString(p.Value, System.Globalization.CultureInfo.InvariantCulture))));
     }
 
@@ -153,9 +150,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = clip != null;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip shot) { }
     }
 
@@ -198,7 +194,6 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void CallStatic(string methodName, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
     }
 }
 

@@ -94,6 +94,7 @@ public class PanelTests : GameTest
         Assert.Equal(50, ChampionshipCtrl.Gold);
         Assert.Equal(2, ThemeCtrl.CurrentThemeID);
         Assert.Equal("Theme/bg/2.png", Game.GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Contains("theme: background=Theme/bg/2.png  face=CardsImg/1/", Run("show"));
         Run("press ThemeItem5 Select");
         Assert.True(Open(SceneManager.SceneName.GoldTip));
         Run("press GoldTip ToShop");

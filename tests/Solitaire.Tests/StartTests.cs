@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +44,34 @@ public class StartTests : GameTest
         Run("press Set QuitGame");
         Run("press Quit Yes");
         Assert.True(World.QuitRequested);
+    }
+
+    [Fact]
+    public void QuittingEndsTheProgramThroughTheSdksShutdown()
+    {
+        TextReader input = Console.In;
+        TextWriter output = Console.Out, log = Console.Error;
+        StringWriter screen = new StringWriter(), sdk = new StringWriter();
+        Console.SetIn(new StringReader("press Main OpenSet\npress Set QuitGame\npress Quit Yes\nshow\n"));
+        Console.SetOut(screen);
+        Console.SetError(sdk);
+        try { typeof(Launcher).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null); }
+        finally { Console.SetIn(input); Console.SetOut(output); Console.SetError(log); }
+        Assert.EndsWith("> press Quit Yes\nok\n", screen.ToString());
+        Assert.Contains("终结游戏", sdk.ToString());
+    }
+
+    [Fact]
+    public void AMistakeIsAnsweredAndChangesNothing()
+    {
+        Start();
+        Assert.Equal("returned\n", Run("drag 6 6 6"));
+        Assert.Equal(0, GameCtrl.Step);
+        Run("press Main OpenMenu");
+        Run("press Menu DailyChallenge");
+        Assert.StartsWith("error: ", Run("press DailyChallenge Choose 99999999999"));
+        Assert.StartsWith("error: ", Run("press TJSDK PayAndroid 1 a b c"));
+        Assert.Equal(new[] { SceneManager.SceneName.DailyChallenge }, SceneManager.SceneList);
     }
 
     [Fact]
