@@ -63,6 +63,11 @@ public class TJSDK : TJSingleton<TJSDK> {
             TJLogError("统计初始化错误:" + e.Message);
         }
         try {
+            InitShare();
+        }catch(Exception e) {
+            TJLogError("分享初始化错误:" + e.Message);
+        }
+        try {
             InitAds();
         }catch(Exception e) {
             TJLogError("广告初始化错误:" + e.Message);
@@ -286,8 +291,10 @@ public class TJSDK : TJSingleton<TJSDK> {
                 adsList[curBannerIndex].OnADCallback(result);
             }else if (result.Contains("Insert")) {
                 adsList[curInsertIndex].OnADCallback(result);
-            }else if (result.Contains("Incent") || result.Contains("Splash")) {
+            }else if (result.Contains("Incent")) {
                 adsList[curIncentIndex].OnADCallback(result);
+            }else if (result.Contains("Splash")) {
+                adsList[curSplashIndex].OnADCallback(result);
             }else if (result.Contains("Video")) {
                 adsList[curVideoIndex].OnADCallback(result);
             }else if (result.Contains("Native")) {
@@ -393,8 +400,8 @@ public class TJSDK : TJSingleton<TJSDK> {
                         turnInsertIndex = 0;
                     }
                 }
-                curInsertIndex = turnInsertIndex;
-                adsList[insertReadyList[curInsertIndex]].ShowInsert(act);
+                curInsertIndex = insertReadyList[turnInsertIndex];
+                adsList[curInsertIndex].ShowInsert(act);
             } else {
                 TJLogError("无可用插屏");
             }
@@ -434,8 +441,8 @@ public class TJSDK : TJSingleton<TJSDK> {
                         turnIncentIndex = 0;
                     }
                 }
-                curIncentIndex = turnIncentIndex;
-                adsList[incentReadyList[curIncentIndex]].ShowIncent(act);
+                curIncentIndex = incentReadyList[turnIncentIndex];
+                adsList[curIncentIndex].ShowIncent(act);
             } else {
                 TJLogError("无可用激励视频");
             }

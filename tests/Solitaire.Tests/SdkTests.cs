@@ -23,6 +23,9 @@ public class SdkTests : GameTest
         Assert.NotNull(GameObject.Find("TJSDK").GetComponent<TJSDK>());
         Assert.Contains("### 渠道: taptap", log.ToString());
         Assert.Contains("[TJSDK] analytics event: home_set", log.ToString());
+        bool? shared = null;
+        TJSDK.Instance.Share("title", "content", "", "", ok => shared = ok);
+        Assert.False(shared);   // the share service was set up and answered
     }
 
     [Fact]
