@@ -227,7 +227,7 @@ public class GameCtrl : SceneCtrl
         {
             for (int j = 1; j < 14; j++)
             {
-                Cards newcard = (Cards)Instantiate(CardsPref, InitialStack.transform.position, Quaternion.identity);
+                Cards newcard = Instantiate(CardsPref, InitialStack.transform.position, Quaternion.identity);
                 newcard.Set((Cards.SuitType)(i + 1), j);
                 InitialStack.AddCards(newcard);
             }
@@ -524,8 +524,7 @@ public class GameCtrl : SceneCtrl
                 // Each dealt card goes one sibling lower, 51, 50, 49 and so on. Later rows are
                 // drawn under the earlier ones because of this.
                 Card.transform.SetSiblingIndex(51 - i);
-                Stack TempStack = BaseStack[ID1];
-                TempStack.AddCards(Card);
+                BaseStack[ID1].AddCards(Card);
                 // Records the deal as two characters per card: a point character, then the suit
                 // number. The 52 cards make a 104-character string in the same format IEReDeal
                 // parses, so the same layout can be dealt again.
@@ -602,8 +601,7 @@ public class GameCtrl : SceneCtrl
             // remaining 24 go to the stock.
             Cards Card = InitialStack.GetFirstCard();
             Card.transform.SetSiblingIndex(51 - i);
-            Stack TempStack = BaseStack[ID1];
-            TempStack.AddCards(Card);
+            BaseStack[ID1].AddCards(Card);
             yield return new WaitForSeconds(0.03f);
         }
 
@@ -706,8 +704,7 @@ public class GameCtrl : SceneCtrl
                 }
                 Cards Card = InitialStack.GetFirstCard();
                 Card.transform.SetSiblingIndex(51 - i);
-                Stack TempStack = BaseStack[ID1];
-                TempStack.AddCards(Card);
+                BaseStack[ID1].AddCards(Card);
                 yield return new WaitForSeconds(0.03f);
             }
 
@@ -1055,7 +1052,7 @@ public class GameCtrl : SceneCtrl
         TypeTran.SetLocalPositionX(-450);
         TypeImg.sprite = TypeSp[id];
         TypeImg.SetNativeSize();
-        Image InsTypeImg = (Image)Instantiate(TypeImg, TypeImg.transform.position, Quaternion.identity);
+        Image InsTypeImg = Instantiate(TypeImg, TypeImg.transform.position, Quaternion.identity);
         InsTypeImg.color = Color.white;
         InsTypeImg.transform.SetParent(TypeImg.transform);
         InsTypeImg.transform.localScale = Vector3.one;
@@ -1461,7 +1458,7 @@ public class GameCtrl : SceneCtrl
             if (RefreshStack.CardsList.Count == 0 && RefreshStack2.CardsList.Count == 0)
                 return;
 
-            CardsTip Tip = (CardsTip)Instantiate(CardTipPref, RefreshStack.transform.position, Quaternion.identity);
+            CardsTip Tip = Instantiate(CardTipPref, RefreshStack.transform.position, Quaternion.identity);
             if (RefreshStack.CardsList.Count == 0)
             {
                 Tip.Shine();
@@ -1476,15 +1473,15 @@ public class GameCtrl : SceneCtrl
             if (_card.TargetPos != Vector3.zero)
                 _card.CheckMove();
 
-            CardsTip Tip1 = (CardsTip)Instantiate(CardTipPref, _card.transform.position, Quaternion.identity);
-            Stack st = _card.CurrentStack; ;
+            CardsTip Tip1 = Instantiate(CardTipPref, _card.transform.position, Quaternion.identity);
+            Stack st = _card.CurrentStack;
             Tip1.Set(_card.CardImg.sprite, CacheStack.transform, false);
             // Cards above the hinted one get ghost copies parented to the first ghost, so the
             // whole run appears to move together.
             if (st.CardsList.IndexOf(_card) < st.CardsList.Count - 1)
                 for (int j = st.CardsList.IndexOf(_card) + 1; j < st.CardsList.Count; j++)
                 {
-                    CardsTip Tip2 = (CardsTip)Instantiate(CardTipPref, st.CardsList[j].transform.position, Quaternion.identity);
+                    CardsTip Tip2 = Instantiate(CardTipPref, st.CardsList[j].transform.position, Quaternion.identity);
                     Tip2.Set(st.CardsList[j].CardImg.sprite, Tip1.transform, true);
                 }
 
