@@ -70,7 +70,7 @@ public class PlayerData : MonoBehaviour
                 ShowText.text = ChampionshipCtrl.Op1Score.ToString();
                 break;
             case ChampionshipCtrl.PlayerData.Op2Head:
-                HeadImg.sprite = SpriteManager.Load("Head/" + (ChampionshipCtrl.Op2HeadID + 1) + ".png"); ;
+                HeadImg.sprite = SpriteManager.Load("Head/" + (ChampionshipCtrl.Op2HeadID + 1) + ".png");
                 break;
             case ChampionshipCtrl.PlayerData.Op2Name:
                 ShowText.text = ChampionshipCtrl.Op2Name;
@@ -79,7 +79,7 @@ public class PlayerData : MonoBehaviour
                 ShowText.text = ChampionshipCtrl.Op2Score.ToString();
                 break;
             case ChampionshipCtrl.PlayerData.Op3Head:
-                HeadImg.sprite = SpriteManager.Load("Head/" + (ChampionshipCtrl.Op3HeadID + 1) + ".png"); ;
+                HeadImg.sprite = SpriteManager.Load("Head/" + (ChampionshipCtrl.Op3HeadID + 1) + ".png");
                 break;
             case ChampionshipCtrl.PlayerData.Op3Name:
                 ShowText.text = ChampionshipCtrl.Op3Name;

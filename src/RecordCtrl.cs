@@ -32,7 +32,7 @@ public class RecordCtrl : SceneCtrl {
 		ShowID = draw;
 		for(int i = 0; i < 7; i++){
 			RecordText[i].text = PlayerPrefs.GetInt ("Record" + draw + i).ToString ();
-			DateText[i].text = PlayerPrefs.GetString ("RecordTime" + draw + i).ToString ();
+			DateText[i].text = PlayerPrefs.GetString ("RecordTime" + draw + i);
 			if (RecordText [i].text == "0") {
 				RecordText [i].text = "---";
 			}

@@ -241,7 +241,6 @@ public class Stack : MonoBehaviour, ICanvasRaycastFilter
     public void GetCard(Cards _card)
     {
         int iCardIndex = this.CardsList.IndexOf(_card);
-        int count = this.CardsList.Count;
         _card.CheckMove();
         // Only this card is taken out; the cards above it stay in this list.
         this.CardsList.RemoveAt(iCardIndex);

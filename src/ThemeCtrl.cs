@@ -204,8 +204,6 @@ public class ThemeCtrl : SceneCtrl
             {
                 PlayerPrefs.SetInt("UnlockAllTheme", 0);
                 UnLockObj.SetActive(false);
-                // otn is never read.
-                int otn = OwnThemeCount;
                 for (int i = 2; i <= ThemeCount; i++)
                 {
                     PlayerPrefs.SetInt("OwnTheme" + i, 0);
