@@ -153,7 +153,7 @@ public class Theme : MonoBehaviour
                     TJGA.Event("customize"); // 统计自定义
                     ThemeCtrl.CurrentThemeID = ID; // 修改皮肤存储贴图
                     BeChosen(); // 定义选择对钩父级
-                    SceneManager.instance.Scenes[14].gameObject.SetActive(false);
+                    SceneManager.instance.Scenes[(int)SceneManager.SceneName.Theme].gameObject.SetActive(false);
                     SceneManager.instance.CloseScene(SceneManager.SceneName.Theme); // 关闭主题场景
                     SceneManager.instance.OpenScene(SceneManager.SceneName.DefineTheme);
                 }
@@ -264,8 +264,8 @@ public class Theme : MonoBehaviour
         }
         BeChosen();
         ThemeCtrl.CheckTheme();
-        // Turning scene 15 off and on again rebuilds its items so their unlock states refresh.
-        SceneManager.instance.Scenes[15].gameObject.SetActive(false);
-        SceneManager.instance.Scenes[15].gameObject.SetActive(true);
+        // Turning the DefineTheme panel off and on rebuilds its items so their unlock states refresh.
+        SceneManager.instance.Scenes[(int)SceneManager.SceneName.DefineTheme].gameObject.SetActive(false);
+        SceneManager.instance.Scenes[(int)SceneManager.SceneName.DefineTheme].gameObject.SetActive(true);
     }
 }

@@ -149,8 +149,8 @@ public class ThemeCtrl : SceneCtrl
             }
             // Toggling the object off and on reruns OnEnable on that scene so its display rereads
             // the new keys.
-            SceneManager.instance.Scenes[14].gameObject.SetActive(false);
-            SceneManager.instance.Scenes[14].gameObject.SetActive(true);
+            SceneManager.instance.Scenes[(int)SceneManager.SceneName.Theme].gameObject.SetActive(false);
+            SceneManager.instance.Scenes[(int)SceneManager.SceneName.Theme].gameObject.SetActive(true);
         }
         UnLockObj.SetActive(ShowUnlockBtn);
     }
@@ -216,13 +216,13 @@ public class ThemeCtrl : SceneCtrl
                 // Only the open screen is refreshed; Theme wins when both are open.
                 if (SceneManager.SceneList.Contains(SceneManager.SceneName.Theme))
                 {
-                    SceneManager.instance.Scenes[14].gameObject.SetActive(false);
-                    SceneManager.instance.Scenes[14].gameObject.SetActive(true);
+                    SceneManager.instance.Scenes[(int)SceneManager.SceneName.Theme].gameObject.SetActive(false);
+                    SceneManager.instance.Scenes[(int)SceneManager.SceneName.Theme].gameObject.SetActive(true);
                 }
                 else if (SceneManager.SceneList.Contains(SceneManager.SceneName.DefineTheme))
                 {
-                    SceneManager.instance.Scenes[15].gameObject.SetActive(false);
-                    SceneManager.instance.Scenes[15].gameObject.SetActive(true);
+                    SceneManager.instance.Scenes[(int)SceneManager.SceneName.DefineTheme].gameObject.SetActive(false);
+                    SceneManager.instance.Scenes[(int)SceneManager.SceneName.DefineTheme].gameObject.SetActive(true);
                 }
                 TJGA.Event("Unclock");
                 SceneManager.instance.OpenScene(SceneManager.SceneName.Tip);
