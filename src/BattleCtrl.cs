@@ -45,24 +45,24 @@ public class BattleCtrl : SceneCtrl
     {
         // The start offsets are set before each tween, so a re-enabled screen replays the slide
         // from off-screen.
-        DateSetting.SetLocalPositionX(A1Player[0], -600);
+        DataSetting.SetLocalPositionX(A1Player[0], -600);
         A1Player[0].DOLocalMoveX(-175, 0.5f).SetEase(Ease.OutBack);
 
-        DateSetting.SetLocalPositionX(A1Player[1], 600);
+        DataSetting.SetLocalPositionX(A1Player[1], 600);
         A1Player[1].DOLocalMoveX(175, 0.5f).SetEase(Ease.OutBack).SetDelay(0.3f);
     }
     void Anim2()
     {
-        DateSetting.SetLocalPositionX(A2Player[0], -600);
+        DataSetting.SetLocalPositionX(A2Player[0], -600);
         A2Player[0].DOLocalMoveX(0, 0.5f);
 
-        DateSetting.SetLocalPositionX(A2Player[1], 600);
+        DataSetting.SetLocalPositionX(A2Player[1], 600);
         A2Player[1].DOLocalMoveX(-180, 0.5f).SetDelay(0.3f);
 
-        DateSetting.SetLocalPositionX(A2Player[2], 600);
+        DataSetting.SetLocalPositionX(A2Player[2], 600);
         A2Player[2].DOLocalMoveX(0, 0.5f).SetDelay(0.4f);
 
-        DateSetting.SetLocalPositionX(A2Player[3], 600);
+        DataSetting.SetLocalPositionX(A2Player[3], 600);
         A2Player[3].DOLocalMoveX(180, 0.5f).SetDelay(0.5f);
     }
 

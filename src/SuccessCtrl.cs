@@ -83,7 +83,7 @@ public class SuccessCtrl : SceneCtrl
         ChampionshipCtrl.Gold += 10;
         GoldNumText.text = "10";
         Btns[1].SetActive(true);
-        DateSetting.SetLocalPositionX(Btns[0].transform, -125);
+        DataSetting.SetLocalPositionX(Btns[0].transform, -125);
         GoldTran.DOScale(Vector3.one * 1.2f, 0.13f).ChangeStartValue(Vector3.one).SetLoops(2, LoopType.Yoyo).SetDelay(0.5f);
     }
 
@@ -131,7 +131,7 @@ public class SuccessCtrl : SceneCtrl
     {
         TJAD.RewardAD(()=>
         {
-            DateSetting.SetLocalPositionX(Btns[0].transform, 0);
+            DataSetting.SetLocalPositionX(Btns[0].transform, 0);
             Btns[1].SetActive(false);
             ChampionshipCtrl.Gold += 10;
             GoldNumText.text = "20";

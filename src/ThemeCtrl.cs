@@ -165,7 +165,7 @@ public class ThemeCtrl : SceneCtrl
         {
             CG.alpha = 1;
             Board.DOKill(false);
-            DateSetting.SetLocalPositionY(Board, 368);
+            DataSetting.SetLocalPositionY(Board, 368);
         }
         else
         {
@@ -173,7 +173,7 @@ public class ThemeCtrl : SceneCtrl
             CG.DOFade(1, 0.2f).SetUpdate(true).SetEase(Ease.Linear);
 
             Board.DOKill(false);
-            DateSetting.SetLocalPositionY(Board, -700);
+            DataSetting.SetLocalPositionY(Board, -700);
             Board.DOLocalMoveY(368, 0.2f).SetUpdate(true).SetEase(Ease.Linear);
         }          
         gameObject.SetActive(true);

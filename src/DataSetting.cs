@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 用于extension方法设置属性
 /// </summary>
-public static class DateSetting
+public static class DataSetting
 {
     /// <summary>
     /// Transform.localPosition returns a copy, so a single axis cannot be assigned in place; each
