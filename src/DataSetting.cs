@@ -11,8 +11,7 @@ public static class DataSetting
     /// </summary>
     public static void AddLocalPositionY(this Transform transform, float y)
     {
-        Vector3 vDis = new Vector3(transform.localPosition.x, transform.localPosition.y + y, transform.localPosition.z);
-        transform.localPosition = vDis;
+        transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + y, transform.localPosition.z);
     }
 
     /// <summary>
@@ -21,20 +20,17 @@ public static class DataSetting
     /// </summary>
     public static void SetLocalPositionX(this Transform transform,float x)
     {
-        Vector3 vDis = new Vector3(x, transform.localPosition.y, transform.localPosition.z);
-        transform.localPosition = vDis;
+        transform.localPosition = new Vector3(x, transform.localPosition.y, transform.localPosition.z);
     }
 
     public static void SetLocalPositionY(this Transform transform, float y)
     {
-        Vector3 vDis = new Vector3(transform.localPosition.x, y, transform.localPosition.z);
-        transform.localPosition = vDis;
+        transform.localPosition = new Vector3(transform.localPosition.x, y, transform.localPosition.z);
     }
 
     public static void SetLocalPositionZ(this Transform transform, float z)
     {
-        Vector3 vDis = new Vector3(transform.localPosition.x,transform.localPosition.y, z);
-        transform.localPosition = vDis;
+        transform.localPosition = new Vector3(transform.localPosition.x,transform.localPosition.y, z);
     }
 
 
@@ -45,20 +41,17 @@ public static class DataSetting
     /// </summary>
     public static void SetPositionX(this Transform transform, float x)
     {
-        Vector3 vDis = new Vector3(x, transform.position.y, transform.position.z);
-        transform.position = vDis;
+        transform.position = new Vector3(x, transform.position.y, transform.position.z);
     }
 
     public static void SetPositionY(this Transform transform, float y)
     {
-        Vector3 vDis = new Vector3(transform.position.x, y, transform.position.z);
-        transform.position = vDis;
+        transform.position = new Vector3(transform.position.x, y, transform.position.z);
     }
 
     public static void SetPositionZ(this Transform transform, float z)
     {
-        Vector3 vDis = new Vector3(transform.position.x, transform.position.y, z);
-        transform.position = vDis;
+        transform.position = new Vector3(transform.position.x, transform.position.y, z);
     }
 
 
@@ -68,20 +61,17 @@ public static class DataSetting
     /// </summary>
     public static void SetLocalEulerAnglesX(this Transform transform, float x)
     {
-        Vector3 vDis = new Vector3(x, transform.localEulerAngles.y,transform.localEulerAngles.z);
-        transform.localEulerAngles = vDis;
+        transform.localEulerAngles = new Vector3(x, transform.localEulerAngles.y,transform.localEulerAngles.z);
     }
 
     public static void SetLocalEulerAnglesY(this Transform transform, float y)
     {
-        Vector3 vDis = new Vector3(transform.localEulerAngles.x,y, transform.localEulerAngles.z);
-        transform.localEulerAngles = vDis;
+        transform.localEulerAngles = new Vector3(transform.localEulerAngles.x,y, transform.localEulerAngles.z);
     }
 
     public static void SetLocalEulerAnglesZ(this Transform transform, float z)
     {
-        Vector3 vDis = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, z);
-        transform.localEulerAngles = vDis;
+        transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, z);
     }
 
 
@@ -91,39 +81,33 @@ public static class DataSetting
     /// </summary>
     public static void SetEulerAnglesX(this Transform transform, float x)
     {
-        Vector3 vDis = new Vector3(x, transform.eulerAngles.y, transform.eulerAngles.z);
-        transform.eulerAngles = vDis;
+        transform.eulerAngles = new Vector3(x, transform.eulerAngles.y, transform.eulerAngles.z);
     }
 
     public static void SetEulerAnglesY(this Transform transform, float y)
     {
-        Vector3 vDis = new Vector3(transform.eulerAngles.x, y, transform.eulerAngles.z);
-        transform.eulerAngles = vDis;
+        transform.eulerAngles = new Vector3(transform.eulerAngles.x, y, transform.eulerAngles.z);
     }
 
     public static void SetEulerAnglesZ(this Transform transform, float z)
     {
-        Vector3 vDis = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, z);
-        transform.eulerAngles = vDis;
+        transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, z);
     }
 
 
     public static void SetLocalScaleX(this Transform transform, float x)
     {
-        Vector3 vDis = new Vector3(x, transform.localScale.y, transform.localScale.z);
-        transform.localScale = vDis;
+        transform.localScale = new Vector3(x, transform.localScale.y, transform.localScale.z);
     }
 
     public static void SetLocalScaleY(this Transform transform, float y)
     {
-        Vector3 vDis = new Vector3(transform.localScale.x, y, transform.localScale.z);
-        transform.localScale = vDis;
+        transform.localScale = new Vector3(transform.localScale.x, y, transform.localScale.z);
     }
 
     public static void SetLocalScaleZ(this Transform transform, float z)
     {
-        Vector3 vDis = new Vector3(transform.localScale.x, transform.localScale.y, z);
-        transform.localScale = vDis;
+        transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, z);
     }
 
     /// <summary>
@@ -132,20 +116,17 @@ public static class DataSetting
     /// </summary>
     public static void SetVelocityX(this Rigidbody rigidbody,float x)
     {
-        Vector3 vDis = new Vector3(x, rigidbody.velocity.y, rigidbody.velocity.z);
-        rigidbody.velocity = vDis;
+        rigidbody.velocity = new Vector3(x, rigidbody.velocity.y, rigidbody.velocity.z);
     }
 
     public static void SetVelocityY(this Rigidbody rigidbody, float y)
     {
-        Vector3 vDis = new Vector3(rigidbody.velocity.x, y, rigidbody.velocity.z);
-        rigidbody.velocity = vDis;
+        rigidbody.velocity = new Vector3(rigidbody.velocity.x, y, rigidbody.velocity.z);
     }
 
     public static void SetVelocityZ(this Rigidbody rigidbody, float z)
     {
-        Vector3 vDis = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, z);
-        rigidbody.velocity = vDis;
+        rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, z);
     }
 
     /// <summary>
@@ -153,20 +134,17 @@ public static class DataSetting
     /// </summary>
     public static void AddVelocityX(this Rigidbody rigidbody, float x)
     {
-        Vector3 vDis = new Vector3(rigidbody.velocity.x + x, rigidbody.velocity.y, rigidbody.velocity.z);
-        rigidbody.velocity = vDis;
+        rigidbody.velocity = new Vector3(rigidbody.velocity.x + x, rigidbody.velocity.y, rigidbody.velocity.z);
     }
 
     public static void AddVelocityY(this Rigidbody rigidbody, float y)
     {
-        Vector3 vDis = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y + y, rigidbody.velocity.z);
-        rigidbody.velocity = vDis;
+        rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y + y, rigidbody.velocity.z);
     }
 
     public static void AddVelocityZ(this Rigidbody rigidbody, float z)
     {
-        Vector3 vDis = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, rigidbody.velocity.z + z);
-        rigidbody.velocity = vDis;
+        rigidbody.velocity = new Vector3(rigidbody.velocity.x, rigidbody.velocity.y, rigidbody.velocity.z + z);
     }
 
 
@@ -176,8 +154,7 @@ public static class DataSetting
     /// </summary>
     public static void SetColorA (this Material matrial,float a)
     {
-        Color vDis = new Color(matrial.color.r, matrial.color.g, matrial.color.b, a);
-        matrial.color = vDis;
+        matrial.color = new Color(matrial.color.r, matrial.color.g, matrial.color.b, a);
     }
     
 }
